@@ -29,6 +29,22 @@ public class PixelPerfectResizerCustom : MonoBehaviour
     _transform=this.transform;  
     _setUp=false;
   }
+
+  /// <summary>
+  /// Scale again when not set up yet or when the camera's size or pixels changed
+  /// </summary>
+  void Update()
+  {
+    if (cam == null) cam = Camera.main;
+    if (cam != null && (!_setUp || cam.orthographicSize != _lastOrthographicSize || cam.pixelWidth != _lastPixelWidth || cam.pixelHeight != _lastPixelHeight))
+    {
+      setUp();
+      _lastOrthographicSize = cam.orthographicSize;
+      _lastPixelWidth = cam.pixelWidth;
+      _lastPixelHeight = cam.pixelHeight;
+      _setUp = true;
+    }
+  }
   
   /// <summary>
   /// Automaticaly calculate the correct scale of the game object
