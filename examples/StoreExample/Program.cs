@@ -21,11 +21,7 @@ for (int i = 0; i + 1 < args.Length; i += 2)
 
 Console.WriteLine($"loading {(scene.store.loading.activeSelf ? "shown" : "hidden")}");
 for (int i = 1; i <= 8; i++)
-{
-    var tier = (TextMesh)typeof(StoreManager).GetField("Tier" + i).GetValue(scene.store);
-    var button = (Renderer)typeof(StoreManager).GetField("buyB" + i).GetValue(scene.store);
-    Console.WriteLine($"Tier{i}: {tier.text}, buy button {(button.gameObject.activeSelf ? "shown" : "hidden")}");
-}
+    Console.WriteLine($"Tier{i}: {scene.tiers[i - 1].text}, buy button {(scene.buttons[i - 1].gameObject.activeSelf ? "shown" : "hidden")}");
 foreach (var field in typeof(scoreGlobalUNL).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
     Console.WriteLine($"{field.Name} = {field.GetValue(scene.score)}, saved: {(PlayerPrefs.HasKey(field.Name) ? PlayerPrefs.GetInt(field.Name) : "-")}");
 Console.WriteLine($"fHP saved: {(PlayerPrefs.HasKey("fHP") ? PlayerPrefs.GetFloat("fHP") : "-")}");

@@ -12,6 +12,8 @@ public class Scene
     public readonly scoreGlobalUNL score;
     public readonly StoreManager store;
     public readonly ShopBuy shop;
+    public readonly TextMesh[] tiers = new TextMesh[8];
+    public readonly Renderer[] buttons = new Renderer[8];
 
     public Scene()
     {
@@ -34,8 +36,10 @@ public class Scene
         store.loading = Make("loading", window);
         for (int i = 1; i <= 8; i++)
         {
-            typeof(StoreManager).GetField("Tier" + i).SetValue(store, Make("Tier" + i, window).AddComponent<TextMesh>());
-            typeof(StoreManager).GetField("buyB" + i).SetValue(store, Make("buyB" + i, window).AddComponent<Renderer>());
+            tiers[i - 1] = Make("Tier" + i, window).AddComponent<TextMesh>();
+            buttons[i - 1] = Make("buyB" + i, window).AddComponent<Renderer>();
+            typeof(StoreManager).GetField("Tier" + i).SetValue(store, tiers[i - 1]);
+            typeof(StoreManager).GetField("buyB" + i).SetValue(store, buttons[i - 1]);
         }
         store.coinSound = Make("coinSound", window).AddComponent<AudioSource>();
 
