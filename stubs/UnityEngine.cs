@@ -167,7 +167,7 @@ namespace UnityEngine
 	{
 		internal class Routine { public MonoBehaviour owner; public IEnumerator body; public float at; }
 		internal static readonly List<Routine> routines = new List<Routine>();
-		public static float time { get; private set; }
+		static float time;
 
 		internal static void Step(Routine r)
 		{
