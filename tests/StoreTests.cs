@@ -129,8 +129,11 @@ public class StoreTests
         scene.store.purchaseSucceededEvent(purchase);
         AssertReward(n);
         Assert.Equal(n <= 4 ? new[] { "not owned: com.melvifen.pack0" + n } : new string[0], consumed);
-        if (n > 4) scene.store.purchaseSucceededEvent(purchase);
-        AssertReward(n);
+        if (n > 4)
+        {
+            scene.store.purchaseSucceededEvent(purchase);
+            AssertReward(n);
+        }
     }
 
     [Fact]

@@ -7,10 +7,10 @@ using UnityEngine;
 var scene = new Scene();
 scene.Activate();
 Frames(10);
-Console.WriteLine($"sprite scale {scene.sprite.transform.localScale}, child sprite scale {scene.childSprite.transform.localScale}");
+PrintScales();
 scene.camera.orthographicSize *= 2;
 Frames(1);
-Console.WriteLine($"camera size {scene.camera.orthographicSize}: sprite scale {scene.sprite.transform.localScale}, child sprite scale {scene.childSprite.transform.localScale}");
+PrintScales();
 
 for (int i = 0; i + 1 < args.Length; i += 2)
 {
@@ -25,6 +25,11 @@ for (int i = 1; i <= 8; i++)
 foreach (var field in typeof(scoreGlobalUNL).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
     Console.WriteLine($"{field.Name} = {field.GetValue(scene.score)}, saved: {(PlayerPrefs.HasKey(field.Name) ? PlayerPrefs.GetInt(field.Name) : "-")}");
 Console.WriteLine($"fHP saved: {(PlayerPrefs.HasKey("fHP") ? PlayerPrefs.GetFloat("fHP") : "-")}");
+
+void PrintScales()
+{
+    Console.WriteLine($"camera size {scene.camera.orthographicSize}: sprite scale {scene.sprite.transform.localScale}, child sprite scale {scene.childSprite.transform.localScale}");
+}
 
 static void Frames(int count)
 {
