@@ -200,13 +200,13 @@ waiting=false;
 public IEnumerator clearInapps(){
 yield return new WaitForSeconds(0.5f);
 
-string[] productidsAd = new string[] {
+string[] consumableIds = new string[] {
 	"com.melvifen.pack01",
 	"com.melvifen.pack02",
 	"com.melvifen.pack03",
 	"com.melvifen.pack04"
 };
-GoogleIAB.consumeProducts( productidsAd );
+GoogleIAB.consumeProducts( consumableIds );
 }
 
 
@@ -293,13 +293,13 @@ Debug.Log( "purchaseFailedEvent: " + error );
 loading.SetActiveRecursively(false);
 waiting=false;
 
-string[] productidsA = new string[] {
+string[] consumableIds = new string[] {
 	"com.melvifen.pack01",
 	"com.melvifen.pack02",
 	"com.melvifen.pack03",
 	"com.melvifen.pack04"
 };
-GoogleIAB.consumeProducts( productidsA );
+GoogleIAB.consumeProducts( consumableIds );
 
 }
 
@@ -311,9 +311,9 @@ Debug.Log( "purchaseSucceededEvent: " + purchase.productId );
 transactionIsRunning=2;
 
 scoreGlobalUNL scoreGlobalUNL;
-GameObject objectScore01 = GameObject.FindGameObjectWithTag ("ScoreGlobalUNL") ;
-if (objectScore01)
-	scoreGlobalUNL = objectScore01.GetComponent<scoreGlobalUNL>();
+GameObject scoreObject = GameObject.FindGameObjectWithTag ("ScoreGlobalUNL") ;
+if (scoreObject)
+	scoreGlobalUNL = scoreObject.GetComponent<scoreGlobalUNL>();
 	else
 	return;
 
@@ -444,9 +444,9 @@ Debug.Log( "consumePurchaseSucceededEvent: " + purchase.productId );
 transactionIsRunning=2;
 
 scoreGlobalUNL scoreGlobalUNL;
-GameObject objectScore01 = GameObject.FindGameObjectWithTag ("ScoreGlobalUNL") ;
-if (objectScore01)
-	scoreGlobalUNL = objectScore01.GetComponent<scoreGlobalUNL>();
+GameObject scoreObject = GameObject.FindGameObjectWithTag ("ScoreGlobalUNL") ;
+if (scoreObject)
+	scoreGlobalUNL = scoreObject.GetComponent<scoreGlobalUNL>();
 	else
 	return;
 
@@ -499,21 +499,21 @@ public void buy12 () { CmBillingAndroid.Instance.DoBilling(true, true, "012", st
 
 // purchase result handler!!!
 public void OnBillingResult(string result){
-string temp = "[{0}]";
+string KEY_FORMAT = "[{0}]";
 string[] res = AndroidMM.StringSplit(result);
 if("1" == res[1]){
 transactionIsRunning=2;
 Debug.Log("purchased product: " + res[0]);
 
 scoreGlobalUNL scoreGlobalUNL;
-GameObject objectScore01 = GameObject.FindGameObjectWithTag ("ScoreGlobalUNL") ;
-if (objectScore01)
-	scoreGlobalUNL = objectScore01.GetComponent<scoreGlobalUNL>();
+GameObject scoreObject = GameObject.FindGameObjectWithTag ("ScoreGlobalUNL") ;
+if (scoreObject)
+	scoreGlobalUNL = scoreObject.GetComponent<scoreGlobalUNL>();
 	else
 	return;
 
 
-   if(res[0].Equals("001") || res[0].Equals(String.Format(temp, "001") )) {
+   if(res[0].Equals("001") || res[0].Equals(String.Format(KEY_FORMAT, "001") )) {
 
 print("he comprado product01");
 scoreGlobalUNL.totalCoins+=5000;
@@ -522,7 +522,7 @@ scoreGlobalUNL.writeToDisk();
 
 }
 
-   if(res[0].Equals("002") || res[0].Equals(String.Format(temp, "002") )) {
+   if(res[0].Equals("002") || res[0].Equals(String.Format(KEY_FORMAT, "002") )) {
 
 print("he comprado product02");
 scoreGlobalUNL.totalCoins+=20000;
@@ -534,7 +534,7 @@ scoreGlobalUNL.writeToDisk();
 
 }
 
-   if(res[0].Equals("003") || res[0].Equals(String.Format(temp, "003") )) {
+   if(res[0].Equals("003") || res[0].Equals(String.Format(KEY_FORMAT, "003") )) {
 
 print("he comprado product03");
 scoreGlobalUNL.totalCoins+=60000;
@@ -546,7 +546,7 @@ scoreGlobalUNL.writeToDisk();
 
 }
 
-   if(res[0].Equals("004") || res[0].Equals(String.Format(temp, "004") )) {
+   if(res[0].Equals("004") || res[0].Equals(String.Format(KEY_FORMAT, "004") )) {
 
 
 print("he comprado product04");
@@ -563,7 +563,7 @@ scoreGlobalUNL.writeToDisk();
 
 
 
-   if(res[0].Equals("005") || res[0].Equals(String.Format(temp, "005") )) {
+   if(res[0].Equals("005") || res[0].Equals(String.Format(KEY_FORMAT, "005") )) {
 
 print("he comprado product05");
 
@@ -579,7 +579,7 @@ scoreGlobalUNL.writeToDisk();
 
 }
 
-   if(res[0].Equals("006") || res[0].Equals(String.Format(temp, "006") )) {
+   if(res[0].Equals("006") || res[0].Equals(String.Format(KEY_FORMAT, "006") )) {
 
 print("he comprado product06");
 
@@ -600,7 +600,7 @@ scoreGlobalUNL.writeToDisk();
 
 }
 
-   if(res[0].Equals("007") || res[0].Equals(String.Format(temp, "007") )) {
+   if(res[0].Equals("007") || res[0].Equals(String.Format(KEY_FORMAT, "007") )) {
 
 print("he comprado product07");
 
@@ -622,7 +622,7 @@ scoreGlobalUNL.writeToDisk();
 
 
 
-   if(res[0].Equals("008") || res[0].Equals(String.Format(temp, "008") )) {
+   if(res[0].Equals("008") || res[0].Equals(String.Format(KEY_FORMAT, "008") )) {
 
 print("he comprado product08");
 
