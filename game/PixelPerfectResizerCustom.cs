@@ -19,7 +19,6 @@ public class PixelPerfectResizerCustom : MonoBehaviour
 	public bool _setUp=false;
 	public Vector3 customLocalScale=new Vector3(0,0,0);
 	private Vector3 tempVect=new Vector3(0,0,0);
-	private Vector3 tempVect2=new Vector3(0,0,0);
 	public Vector3 finalScale=new Vector3(0,0,0);
 
 
