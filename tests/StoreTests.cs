@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The scene is built as the example builds it; the engine and billing stand-ins answer.
-public class StoreTests
+public class StoreTests : IDisposable
 {
     static readonly string[] Rewards = {
         "totalCoins=5000", "totalCoins=20000", "totalCoins=60000", "totalCoins=100000",
@@ -35,6 +35,8 @@ public class StoreTests
         Console.SetOut(output);
         scene.Activate();
     }
+
+    public void Dispose() { GoogleIABManager.consumePurchaseFailedEvent -= consumed.Add; }
 
     static IEnumerable<string> Packs(int last) { return Enumerable.Range(1, last).Select(n => "com.melvifen.pack0" + n); }
 
